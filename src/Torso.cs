@@ -1,0 +1,5 @@
+public class Torso : BodyPart
+{
+    public int maxHealth, maxArmor;
+    public float healthRegen, armorRegen;
+}
