@@ -1,5 +1,3 @@
-using PolyAndCode.UI;
-
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -7,6 +7,8 @@ public class PlayerMove : MonoBehaviour
 
     private Rigidbody2D rbody;
 
+    private InputManager InputInfo { get { return Manager.InputInfo; } }
+
     private void Awake()
     {
         rbody = GetComponent<Rigidbody2D>();
@@ -17,7 +19,7 @@ public class PlayerMove : MonoBehaviour
         if (InputInfo.ShouldGatherInput)
         {
             #region MOUSE AIMING
-            if (InputInfo.CurrentInputMethod == GameInput.InputMethod.MouseKeyboard)
+            if (InputInfo.CurrentInputMethod == InputManager.InputMethod.MouseAndKeyboard)
             {
                 Manager.Game.Player.LookAtPoint(Camera.main.ScreenToWorldPoint(Input.mousePosition));
             }

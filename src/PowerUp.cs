@@ -34,7 +34,7 @@ public class PowerUp : MonoBehaviour
     [System.Serializable]
     public class ShotPowerUp
     {
-        public Shot shot;
+        public Combat.Shot shot;
         [Tooltip("How long the shot will stay as the primary shot before reverting back to the default. You must give a duration, there is no support for infinite.")]
         public float duration;
     }

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Base for scripts that act as buttons.
+/// </summary>
+public class ButtonActions : MonoBehaviour
+{
+}
