@@ -53,7 +53,8 @@ public static partial class Scenes
         managers.AddComponent<GameManager>();
         managers.AddComponent<FileManager>();
         managers.AddComponent<AudioManager>();
-        managers.AddComponent<StoryManager>();
+        // Story mode is not played yet, so its manager starts disabled and the HUD hides its group.
+        managers.AddComponent<StoryManager>().enabled = false;
 
         ui.defaultPanelPrefab = defaultPanel;
         ui.confirmationPanelPrefab = confirmationPanel;
