@@ -282,6 +282,7 @@ public static partial class Scenes
     static PowerUp PowerUpPrefab(string name)
     {
         PowerUp powerUp = TriggerPrefab(name, 0.6f, 0.6f).AddComponent<PowerUp>();
+        powerUp.tag = "PowerUp";
         // Left as an untouched inspector leaves them: no shot (no bullet), no benefits, no augments
         powerUp.lifetimeRange = new Vector2(8f, 12f);
         return powerUp;

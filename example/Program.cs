@@ -171,6 +171,9 @@ public static class Program
         Print("selected", selected != null ? selected.name : "none");
         Print("language", Manager.Game != null ? Manager.Game.Language : "none");
         Print("input method", Manager.InputInfo != null ? Manager.InputInfo.CurrentInputMethod.ToString() : "none");
+        AudioManager audio = Manager.Audio;
+        Print("audio", audio == null ? "none" : "master " + F(audio.MasterVolume) + ", music " + F(audio.MusicVolume) + (audio.MusicOn ? "" : " (muted)")
+            + ", sound " + F(audio.SoundVolume) + (audio.SoundOn ? "" : " (muted)"));
 
         if (scene == "Title")
         {
@@ -183,6 +186,21 @@ public static class Program
         else if (scene == "Survival")
         {
             ShowSurvival();
+        }
+
+        // What the top panel shows (the HUD's values are printed above)
+        Panel top = Manager.UI != null ? Manager.UI.CurrentPanel : null;
+        if (top != null && top != Scenes.Hud)
+        {
+            foreach (Component c in top.GetComponentsInChildren<Component>())
+            {
+                // A button's label is named for its button.
+                string name = top.name + "/" + (c.name == "Text" ? c.transform.parent.name : c.name);
+                if (c is Text text && text.enabled) Print(name, "\"" + text.text + "\"");
+                else if (c is Slider slider) Print(name, S(slider) + (slider.IsInteractable() ? "" : " (not interactable)"));
+                else if (c is Toggle toggle) Print(name, toggle.isOn ? "on" : "off");
+                else if (c is ButtonHint) Print(name, c.GetComponent<Image>().sprite is Sprite sprite ? sprite.name : "none");
+            }
         }
 
         if (Host.Errors.Count > 0)
@@ -224,6 +242,13 @@ public static class Program
         Print("aliens, spawners, power-ups", Alien.NumAliens + ", " + AlienSpawner.NumSpawners + ", " + PowerUp.NumPowerUps);
         Print("wave", Manager.Game != null && Manager.Game.Survival != null ? Manager.Game.Survival.Wave.ToString() : "none");
         Print("boss", BossSpawner.Boss != null ? BossSpawner.Boss.Name : "none");
+
+        // Where each enemy and power-up is, and the screen point that `mouse` takes to aim at it
+        foreach (GameObject go in GameObject.FindGameObjectsWithTag("Enemy").Concat(GameObject.FindGameObjectsWithTag("PowerUp")))
+        {
+            Vector3 screen = Camera.main.WorldToScreenPoint(go.transform.position);
+            Print(go.name.Replace("(Clone)", ""), V(go.transform.position) + ", mouse " + screen.x.ToString("0") + " " + screen.y.ToString("0"));
+        }
     }
 
     static void Print(string name, string value) => Console.WriteLine(name + ": " + value);

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (no renderer): UIBehaviour and EventSystem (selection, UI raycasts, and the input module's clicks, Vertical_UI navigation and Submit).
+// Stand-in for the Unity engine (no renderer): UIBehaviour and EventSystem (selection, UI raycasts, and the input module's clicks, Vertical_UI navigation, Horizontal_UI slider moves and Submit).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -137,6 +137,15 @@ namespace UnityEngine.EventSystems
                 }
             }
             current = selected != null ? selected.GetComponent<Selectable>() : null;
+            // A selected slider moves a tenth of its range a press.
+            if (Input.axisNames.Contains("Horizontal_UI") && current is Slider slider && slider.IsInteractable())
+            {
+                float h = Input.GetAxisRaw("Horizontal_UI");
+                if (Input.LastAxis("Horizontal_UI") == 0 && h != 0)
+                {
+                    slider.value += Mathf.Sign(h) * (slider.maxValue - slider.minValue) / 10;
+                }
+            }
             if (Input.buttonNames.Contains("Submit") && Input.GetButtonDown("Submit") && current != null && current.IsInteractable())
             {
                 Press(current);
