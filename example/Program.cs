@@ -244,9 +244,10 @@ public static class Program
         Print("boss", BossSpawner.Boss != null ? BossSpawner.Boss.Name : "none");
 
         // Where each enemy and power-up is, and the screen point that `mouse` takes to aim at it
+        Camera camera = Camera.main;
         foreach (GameObject go in GameObject.FindGameObjectsWithTag("Enemy").Concat(GameObject.FindGameObjectsWithTag("PowerUp")))
         {
-            Vector3 screen = Camera.main.WorldToScreenPoint(go.transform.position);
+            Vector3 screen = camera.WorldToScreenPoint(go.transform.position);
             Print(go.name.Replace("(Clone)", ""), V(go.transform.position) + ", mouse " + screen.x.ToString("0") + " " + screen.y.ToString("0"));
         }
     }
