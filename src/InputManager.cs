@@ -263,8 +263,7 @@ public class InputManager : Manager
         }
         catch (ArgumentException)
         {
-            // An undefined axis reads as zero and also forces mouse-and-keyboard.
-            CurrentInputMethod = InputMethod.MouseAndKeyboard;
+            // An undefined axis reads as zero without changing the input method, as in GetAxisRaw.
             return 0f;
         }
     }

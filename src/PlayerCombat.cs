@@ -19,7 +19,7 @@ public class PlayerCombat : Combat
         {
             gunHeat = value;
 
-            if (gunHeat < 0)
+            if (gunHeat <= 0)
             {
                 gunHeat = 0;
                 gunCooling = false; // "cool the jets"

@@ -111,7 +111,7 @@ public class UIManager : Manager
 
         // Remembers the selection on the top panel so focus can go back to it once a panel above
         // it is removed.
-        if (eventSystem.currentSelectedGameObject != null)
+        if (eventSystem.currentSelectedGameObject != null && CurrentPanel != null)
         {
             CurrentPanel.CurrentlySelected = eventSystem.currentSelectedGameObject.GetComponent<Selectable>();
         }

@@ -57,8 +57,9 @@ public class InputTests : GameTest
         Assert.Equal(Method.Gamepad, input.CurrentInputMethod);
         Assert.Equal(0f, input.GetAxisRaw("Nothing"));
         Assert.Equal(Method.Gamepad, input.CurrentInputMethod);
-        Assert.Equal(0f, input.GetAxis("Nothing"));
-        Assert.Equal(Method.MouseAndKeyboard, input.CurrentInputMethod);
+        // DPadVertical has no DPadVertical_Gamepad twin: a zero reading keeps the method.
+        Assert.Equal(0f, input.GetAxis("DPadVertical"));
+        Assert.Equal(Method.Gamepad, input.CurrentInputMethod);
         Assert.Throws<ArgumentException>(() => input.GetButtonDown("Nothing"));
     }
 }

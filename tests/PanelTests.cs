@@ -63,6 +63,12 @@ public class PanelTests : GameTest
         Assert.False(settings.interactable);
         ui.EnablePanel("MainMenuPanel");
         Assert.True(settings.interactable);
+
+        // The last panel removed while its button is still selected
+        Assert.NotNull(ui.EventSystem.currentSelectedGameObject);
+        ui.RemovePanel("MainMenuPanel");
+        Host.Step();
+        Assert.Null(ui.CurrentPanel);
     }
 
     [Fact]
