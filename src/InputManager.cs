@@ -225,8 +225,7 @@ public class InputManager : Manager
         }
         catch (ArgumentException)
         {
-            // An undefined axis reads as zero here without changing the input method, unlike
-            // GetAxis.
+            // An undefined axis reads as zero here without changing the input method.
             return 0f;
         }
     }
